@@ -405,7 +405,7 @@ namespace VS2ThemeEditor
              HRLabel = "HR";
              HasAmplitude = false;
             
-            if (rhythmConfig.RateType == HeartRateTypes.RATE_RANGE)
+            if (rhythmConfig.RateType == HeartRateTypes.RATE_VARIABLE)
             {
                 SliderMax = rhythmConfig.RateMax;
                 SliderMin = rhythmConfig.RateMin;
@@ -576,7 +576,7 @@ namespace VS2ThemeEditor
                 CurrentState.BeforeCommit();
                 //we want to copy everything, even if that means removing data from our original state
                 CopyProperties(CurrentState, _origState);
-                TryClose();
+                TryCloseAsync();
             }
         }
 
@@ -584,7 +584,7 @@ namespace VS2ThemeEditor
         {
             if (IsActive)
             {
-                TryClose();
+                TryCloseAsync();
             }
         }
 
@@ -621,7 +621,7 @@ namespace VS2ThemeEditor
                         }
                     }
                 }
-                TryClose();
+                TryCloseAsync();
             }
         }
 

@@ -4,6 +4,36 @@ using System.Collections.Generic;
 namespace VS2ThemeEditor.Model
 {
     /// <summary>
+    /// The ECG settings of one state. Null values are not set and are not written to the theme.
+    /// </summary>
+    public class ECG : Notifier
+    {
+        private string _rhythm;
+        public string Rhythm { get { return _rhythm; } set { if (_rhythm == value) return; _rhythm = value; RaisePropertyChanged("Rhythm"); } }
+
+        private int? _extrasystole;
+        public int? Extrasystole { get { return _extrasystole; } set { if (_extrasystole == value) return; _extrasystole = value; RaisePropertyChanged("Extrasystole"); } }
+
+        private int? _extrasystoleFrequency;
+        public int? ExtrasystoleFrequency { get { return _extrasystoleFrequency; } set { if (_extrasystoleFrequency == value) return; _extrasystoleFrequency = value; RaisePropertyChanged("ExtrasystoleFrequency"); } }
+
+        private int? _vfAmplitude;
+        public int? VFAmplitude { get { return _vfAmplitude; } set { if (_vfAmplitude == value) return; _vfAmplitude = value; RaisePropertyChanged("VFAmplitude"); } }
+
+        private int? _avBlockRatio;
+        public int? AVBlockRatio { get { return _avBlockRatio; } set { if (_avBlockRatio == value) return; _avBlockRatio = value; RaisePropertyChanged("AVBlockRatio"); } }
+
+        private bool? _muscularArtifacts;
+        public bool? MuscularArtifacts { get { return _muscularArtifacts; } set { if (_muscularArtifacts == value) return; _muscularArtifacts = value; RaisePropertyChanged("MuscularArtifacts"); } }
+
+        private bool? _acArtifacts;
+        public bool? ACArtifacts { get { return _acArtifacts; } set { if (_acArtifacts == value) return; _acArtifacts = value; RaisePropertyChanged("ACArtifacts"); } }
+
+        private bool? _pea;
+        public bool? PEA { get { return _pea; } set { if (_pea == value) return; _pea = value; RaisePropertyChanged("PEA"); } }
+    }
+
+    /// <summary>
     /// Value type, so an assignment copies the fields, but a copy still refers to the same lists.
     /// Which fields matter depends on RateType; the others stay 0 or null.
     /// </summary>
