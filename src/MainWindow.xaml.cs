@@ -135,7 +135,7 @@ namespace VS2ThemeEditor
                     eventPage.DisplayName = "Exhale CO2";
                     break;
                 case "BowelSound":
-                    eventPage = new StateEditViewModel(CurrentTheme.ActiveWaitingState, new List<string>() { "BowelSound", "BowelSoundVolume", "BowelSoundUpperLeft", "BowelSoundUpperLeftVolum", "BowelSoundUpperRight", "BowelSoundUpperRightVolum", "BowelSoundLowerLeft", "BowelSoundLowerLeftVolum", "BowelSoundLowerRight", "BowelSoundLowerRightVolum" });
+                    eventPage = new StateEditViewModel(CurrentTheme.ActiveWaitingState, new List<string>() { "BowelSound", "BowelSoundVolume", "BowelSoundUpperLeft", "BowelSoundUpperLeftVolume", "BowelSoundUpperRight", "BowelSoundUpperRightVolume", "BowelSoundLowerLeft", "BowelSoundLowerLeftVolume", "BowelSoundLowerRight", "BowelSoundLowerRightVolume" });
                     eventPage.DisplayName = "Bowel sound";
                     break;
                 case "MuscleTone":
