@@ -1,0 +1,10 @@
+namespace VS2ThemeEditor.StateEdit
+{
+    public partial class MuscleTone : StateEditView
+    {
+        public MuscleTone()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace VS2ThemeEditor.StateEdit
+{
+    public partial class Pneumothorax : StateEditView
+    {
+        public Pneumothorax()
+        {
+            InitializeComponent();
+        }
+    }
+}

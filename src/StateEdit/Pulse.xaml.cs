@@ -1,0 +1,10 @@
+namespace VS2ThemeEditor.StateEdit
+{
+    public partial class Pulse : StateEditView
+    {
+        public Pulse()
+        {
+            InitializeComponent();
+        }
+    }
+}
