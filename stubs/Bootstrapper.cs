@@ -60,7 +60,7 @@ namespace Caliburn.Micro
         /// </summary>
         protected void DisplayRootViewFor<TViewModel>(IDictionary<string, object> settings = null)
         {
-            var windowManager = GetAllInstances(typeof(IWindowManager)).OfType<IWindowManager>().FirstOrDefault() ?? new WindowManager();
+            var windowManager = GetAllInstances(typeof(IWindowManager)).OfType<IWindowManager>().First();
             windowManager.ShowWindow(Activator.CreateInstance(typeof(TViewModel)), null, settings);
         }
     }

@@ -1,0 +1,10 @@
+namespace VS2ThemeEditor.StateEdit
+{
+    public partial class DifficultAirway : StateEditView
+    {
+        public DifficultAirway()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace VS2ThemeEditor.StateEdit
+{
+    public partial class LungSoundExtra : StateEditView
+    {
+        public LungSoundExtra()
+        {
+            InitializeComponent();
+        }
+    }
+}

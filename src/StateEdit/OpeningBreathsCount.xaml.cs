@@ -1,0 +1,10 @@
+namespace VS2ThemeEditor.StateEdit
+{
+    public partial class OpeningBreathsCount : StateEditView
+    {
+        public OpeningBreathsCount()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace VS2ThemeEditor.StateEdit
+{
+    public partial class PulmonaryResistance : StateEditView
+    {
+        public PulmonaryResistance()
+        {
+            InitializeComponent();
+        }
+    }
+}
