@@ -37,6 +37,25 @@ namespace VS2ThemeEditor.Tests
         }
 
         [Fact]
+        public void DuplicateIsIndependentOfItsSourceAndHasNoSubscribers()
+        {
+            var shell = TestSupport.ShellWith(20);
+            shell.AddEvent();
+            var group = shell.CurrentTheme.ActiveEventGroup;
+            var raised = 0;
+            group.PropertyChanged += (s, e) => raised++;
+
+            var copy = group.Clone();
+            copy.Name = shell.IncreaseCountOnName(shell.CurrentTheme.EventGroups, copy.Name);
+            copy.Events[0].Name = "Gave oxygen";
+            copy.Events.Add(new Event());
+
+            Assert.Equal("Category name (1)", copy.Name);
+            Assert.Equal(0, raised);
+            Assert.Equal("Event name", group.Events.Single().Name);
+        }
+
+        [Fact]
         public void SimulatorTypeChangedSetsTheFeaturesAndAllowsAdding()
         {
             var shell = TestSupport.ShellWith(0);
