@@ -574,6 +574,9 @@ namespace VS2ThemeEditor
             {
                 //run our cleanup before copying for commit
                 CurrentState.BeforeCommit();
+                // Unlinked first, so the copied temperatures do not move each other; TempLinked is
+                // copied after them.
+                _origState.TempLinked = false;
                 //we want to copy everything, even if that means removing data from our original state
                 CopyProperties(CurrentState, _origState);
                 TryCloseAsync();

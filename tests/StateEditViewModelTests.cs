@@ -7,7 +7,7 @@ namespace VS2ThemeEditor.Tests
 {
     public class StateEditViewModelTests
     {
-        private static StateEditViewModel Open(State state, params string[] parameters)
+        internal static StateEditViewModel Open(State state, params string[] parameters)
         {
             var page = new StateEditViewModel(state, new List<string>(parameters));
             ((IActivate)page).ActivateAsync().Wait();
@@ -97,7 +97,7 @@ namespace VS2ThemeEditor.Tests
         }
 
         [Fact]
-        public void SteppedRhythmStartsOnItsLowestStep()
+        public void SteppedAndFixedRhythmsStartOnTheirRates()
         {
             var page = Open(new State(), "TheECG", "HR");
 
@@ -109,6 +109,12 @@ namespace VS2ThemeEditor.Tests
             Assert.Equal(26, page.SliderLargeMove);
             Assert.Equal(75, page.CurrentState.HR);
             Assert.False(page.ExtrasystolesEnabled);
+
+            page.CurrentState.TheECG.Rhythm = "TDePointes";
+            page.RhythmChanged();
+            Assert.Equal(180, page.SliderMin);
+            Assert.Equal(180, page.SliderMax);
+            Assert.Equal(180, page.CurrentState.HR);
         }
 
         [Fact]

@@ -39,6 +39,14 @@ namespace VS2ThemeEditor.Tests
 
             state.Temperature = 999;
             Assert.Equal(450, state.Temperature);
+
+            // Unlinked on the Temp page, the committed temperatures stay as edited.
+            var page = StateEditViewModelTests.Open(state, "Temperature", "TPeri", "TempLinked");
+            page.CurrentState.TempLinked = false;
+            page.CurrentState.TPeri = 340;
+            page.Commit();
+            Assert.Equal(new int?[] { 450, 340 }, new[] { state.Temperature, state.TPeri });
+            Assert.Equal(false, state.TempLinked);
         }
 
         [Fact]

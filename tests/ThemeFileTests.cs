@@ -38,6 +38,7 @@ namespace VS2ThemeEditor.Tests
             first.TheECG = new ECG { Rhythm = "AV2Type1", AVBlockRatio = 2, Extrasystole = 3, ExtrasystoleFrequency = 20, PEA = false };
             var second = theme.WaitingStates[1];
             second.Temperature = 385;
+            second.AllNormal = false;
             second.VocalSound = "Moaning";
             second.VocalSoundRepeat = true;
             shell.AddEvent();
@@ -67,7 +68,7 @@ namespace VS2ThemeEditor.Tests
             Assert.Equal(false, a.TheECG.PEA);
             var b = opened.WaitingStates[1];
             Assert.Null(b.TheECG);
-            Assert.Null(b.AllNormal);
+            Assert.Equal(false, b.AllNormal);
             Assert.Equal(385, b.Temperature);
             Assert.Equal("Moaning", b.VocalSound);
             Assert.Equal(true, b.VocalSoundRepeat);
@@ -103,7 +104,7 @@ namespace VS2ThemeEditor.Tests
         }
 
         [Fact]
-        public void TongueFallbackIsStoredInTheSimulatorsFormAndShownAgainOnOpening()
+        public void TongueFallbackIsStoredAndShownAgainOnOpening()
         {
             var shell = TestSupport.ShellWith(20);
             var shown = new int?[] { 4, 5, 6 };
@@ -127,6 +128,13 @@ namespace VS2ThemeEditor.Tests
             var opened = TestSupport.Open(new ShellViewModel(), path);
             Assert.Equal(shown, opened.WaitingStates.Select(s => s.AirwayObstruction));
             Assert.Equal(new bool?[] { false, false, true }, opened.WaitingStates.Select(s => s.TongueFallback));
+
+            // Where the simulator has its own tongue fallback page, the flag is kept as it is.
+            shell = TestSupport.ShellWith(32);
+            shell.AddState();
+            shell.CurrentTheme.ActiveWaitingState.TongueFallback = true;
+            TestSupport.Save(shell, path);
+            Assert.Equal(true, TestSupport.Open(new ShellViewModel(), path).WaitingStates.Single().TongueFallback);
         }
 
         [Fact]

@@ -386,13 +386,9 @@ namespace VS2ThemeEditor.Model
             get { return SimulatorType == 101; }
         }
 
-        /// <summary>
-        /// Inverted test: true for every type except 100, including types that have no
-        /// LungCompliance feature at all.
-        /// </summary>
         public bool HasExtendedLungCompliance()
         {
-            return !(new List<int> { 100 }).Contains(SimulatorType);
+            return (new List<int> { 100 }).Contains(SimulatorType);
         }
 
         /// <summary>
@@ -587,6 +583,7 @@ namespace VS2ThemeEditor.Model
                     return new ECGConfig
                     {
                         RateType = HeartRateTypes.RATE_FIXED,
+                        DefaultRate = 180,
                         FixedRate = 180
                     };
                 // Amplitude-driven. All rate fields stay 0, and the default amplitude 40 lies in
