@@ -7,7 +7,7 @@ using System.Windows.Media;
 namespace VS2ThemeEditor
 {
     /// <summary>
-    /// Turns a list of values (SliderValues, the pulse values) into a slider's Ticks, so the slider
+    /// Turns a list of values (SliderValues) into a slider's Ticks, so the slider
     /// snaps to them. A null list gives no ticks.
     /// </summary>
     public class DoubleCollectionConverter : IValueConverter
