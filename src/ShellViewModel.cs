@@ -224,7 +224,8 @@ namespace VS2ThemeEditor
 
             // allocate 100 MB memory for theme
             var memoryStream = new MemoryStream(100000000);
-            fileStream.CopyTo(memoryStream);
+            // The file is released once copied, so a theme that then fails to load leaves it free.
+            using (fileStream) fileStream.CopyTo(memoryStream);
 
             file = new ZipFile(memoryStream);
 
@@ -265,7 +266,6 @@ namespace VS2ThemeEditor
                 file.IsStreamOwner = true;
                 file.Close();
             }
-            if (fileStream != null) fileStream.Close();
         }
 
         void ThemeLoaded (object sender, RunWorkerCompletedEventArgs e) {
@@ -315,6 +315,8 @@ namespace VS2ThemeEditor
                     // The output stream is opened on the UI thread and handed to the worker
                     // through the ExpandoObject.
                     Stream stream = dialog.OpenFile();
+                    // On a failed save ThemeSaved can't reach the stream, so it is closed here.
+                    bw.RunWorkerCompleted += (o, done) => { if (done.Error != null) stream.Close(); };
                     dynamic data = new ExpandoObject();
                     data.Stream = stream;
                     data.FileName = "theme.xml";

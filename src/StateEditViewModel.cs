@@ -322,7 +322,7 @@ namespace VS2ThemeEditor
                     CurrentState.HR = FeatureManager.Instance.GetConfigForRhythm("Sinus").RateMin;
                 }
                 // RhythmChanged replaces HR with the rhythm's default rate, stored amplitude, or
-                // lowest step or ratio rate, so the loaded HR is not kept here.
+                // lowest step or ratio rate; a stored ECG's HR is put back below.
                 RhythmChanged();
             }
             else if (parameters.Contains("HR"))
@@ -360,6 +360,9 @@ namespace VS2ThemeEditor
                 ShowMediumTongueEdema = FeatureManager.Instance.GetTongueEdemaValues().Contains(TongueEdemaValues.Medium);
                 ShowMaxTongueEdema = FeatureManager.Instance.GetTongueEdemaValues().Contains(TongueEdemaValues.Max);
             }
+            // Opening a page keeps the stored rate of an existing ECG; for an amplitude rhythm HR
+            // holds the amplitude that RhythmChanged loaded.
+            if (_origState.TheECG != null && _origState.HR.HasValue && !HasAmplitude) CurrentState.HR = _origState.HR;
             // A value of 3 in either pulse list enables the strong option and 1 the weak one. A
             // null list counts as not containing the value.
             ShowStrongPulseStrength = ((FeatureManager.Instance.GetPulseConfig().CentralValues?.Contains(3d) ?? false) || (FeatureManager.Instance.GetPulseConfig().PeripheralValues?.Contains(3d) ?? false));

@@ -31,6 +31,16 @@ namespace VS2ThemeEditor.Tests
 
             Assert.Equal(140, state.BPSystolic);
             Assert.Equal(80, state.BPDiastolic);
+
+            var blocked = new State { HR = 60, TheECG = new ECG { Rhythm = "AV2Type1", AVBlockRatio = (int)AVBlockRatios.AVBLOCKRATIO1_4TO3 } };
+            var rhythm = Open(blocked, "TheECG", "HR");
+            Assert.Equal("60\n(4:3)", rhythm.HRText);
+            rhythm.Commit();
+            Assert.Equal(60, blocked.HR);
+            Assert.Equal((int)AVBlockRatios.AVBLOCKRATIO1_4TO3, blocked.TheECG.AVBlockRatio);
+            var sinus = new State { HR = 70, TheECG = new ECG { Rhythm = "Sinus" } };
+            Open(sinus, "HR").Commit();
+            Assert.Equal(70, sinus.HR);
         }
 
         [Fact]
