@@ -14,9 +14,9 @@ namespace VS2ThemeEditor
         /// <summary>
         /// Builds the XML for a theme: its name and simulator type, the waiting states with only
         /// their set parameters, the event groups, the optional favourites group and the sound file
-        /// references. a_Theme itself is read and never modified.
+        /// references. The theme itself is read and never modified.
         /// </summary>
-        private System.Xml.Linq.XDocument ConstructXML(Model.Theme a_Theme)
+        private System.Xml.Linq.XDocument ConstructXML(Model.Theme theme)
         {
             // The document starts without a declaration or other nodes. It holds exactly one root,
             // the Theme element. XDocument allows only one root element, so adding a second one
@@ -26,19 +26,19 @@ namespace VS2ThemeEditor
             // Any content argument that evaluates to null is ignored by the XElement constructor.
             // That is why each optional parameter is a ternary yielding null: a property left null
             // leaves no Parameter element at all, rather than an empty one.
-            var thme = new System.Xml.Linq.XElement("Theme",
-                new System.Xml.Linq.XAttribute("name", a_Theme.Name),
-                new System.Xml.Linq.XAttribute("simulator", a_Theme.SimulatorType),
+            var themeElement = new System.Xml.Linq.XElement("Theme",
+                new System.Xml.Linq.XAttribute("name", theme.Name),
+                new System.Xml.Linq.XAttribute("simulator", theme.SimulatorType),
                 // Write the Theme states
                 new System.Xml.Linq.XElement("WaitingStates",
-                    a_Theme.WaitingStates.Select(state =>
+                    theme.WaitingStates.Select(state =>
                         new System.Xml.Linq.XElement("State",
                            new System.Xml.Linq.XAttribute("name", state.Name),
 
                            // Optional state parameters
                            // Only store values which are populated
                            // Every State parameter should be a key:value pair to adhere to the XML format
-                               (state.AirwayObstruction == null || a_Theme.SimulatorType == 30 || a_Theme.SimulatorType == 32) ? null : new System.Xml.Linq.XElement("Parameter", new System.Xml.Linq.XElement("name", "AirwayBlockage"), new System.Xml.Linq.XElement("value", state.AirwayObstruction)),
+                               (state.AirwayObstruction == null || theme.SimulatorType == 30 || theme.SimulatorType == 32) ? null : new System.Xml.Linq.XElement("Parameter", new System.Xml.Linq.XElement("name", "AirwayBlockage"), new System.Xml.Linq.XElement("value", state.AirwayObstruction)),
                                (state.TongueFallback == null || !(FeatureManager.Instance.GetAirwayObstructionConfig().TongueFallback || FeatureManager.Instance.IsMainFeatureAvailable(MainFeatures.TongueFallback))) ? null : new System.Xml.Linq.XElement("Parameter", new System.Xml.Linq.XElement("name", "TongueFallback"), new System.Xml.Linq.XElement("value", state.TongueFallback)),
                                (state.PulmonaryResistance == null || !FeatureManager.Instance.HasPulmonaryResistance()) ? null : new System.Xml.Linq.XElement("Parameter", new System.Xml.Linq.XElement("name", "AirwayBlockage"), new System.Xml.Linq.XElement("value", state.PulmonaryResistance)),
                                state.BowelSound == null                 ? null : new System.Xml.Linq.XElement("Parameter", new System.Xml.Linq.XElement("name", "BowelSound"), new System.Xml.Linq.XElement("value", state.BowelSound)),
@@ -174,7 +174,7 @@ namespace VS2ThemeEditor
                 ),
                 // Write the theme event groups
                 new System.Xml.Linq.XElement("Events",
-                    a_Theme.EventGroups.Select(grp =>
+                    theme.EventGroups.Select(grp =>
                         new System.Xml.Linq.XElement("Group",
                         new System.Xml.Linq.XAttribute("name", grp.Name),
                         new System.Xml.Linq.XAttribute("icon", grp.Icon),
@@ -183,18 +183,18 @@ namespace VS2ThemeEditor
                             )
                         )
                 ),
-                a_Theme.FavoriteEvents != null ?
+                theme.FavoriteEvents != null ?
                     // Write the favourites event group
                     new System.Xml.Linq.XElement("Favorites",
-                        new System.Xml.Linq.XAttribute("name", a_Theme.FavoriteEvents.Name),
-                        a_Theme.FavoriteEvents.Events.Select(evs => new System.Xml.Linq.XElement("Event",
+                        new System.Xml.Linq.XAttribute("name", theme.FavoriteEvents.Name),
+                        theme.FavoriteEvents.Events.Select(evs => new System.Xml.Linq.XElement("Event",
                             new System.Xml.Linq.XElement("name", evs.Name))
                             )
                     )
                     : null,
                 // Write the Theme sounds
                 new System.Xml.Linq.XElement("Sounds",
-                    a_Theme.Sounds.Select(sound =>
+                    theme.Sounds.Select(sound =>
                         new System.Xml.Linq.XElement("Sound",
                             new System.Xml.Linq.XAttribute("name", sound.Name),
                             new System.Xml.Linq.XAttribute("filename", ZipEntry.CleanName(sound.FileName))
@@ -204,7 +204,7 @@ namespace VS2ThemeEditor
             );
             // The root is added only after the whole tree has been built. If building fails, the
             // document is never populated and nothing partial reaches the caller.
-            doc.Add(thme);
+            doc.Add(themeElement);
 
             // A new document is created on every call and handed to the caller, who decides how to
             // save it. No state from this view model is kept in it.

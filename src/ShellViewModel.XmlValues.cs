@@ -13,10 +13,10 @@ namespace VS2ThemeEditor
 {
     public partial class ShellViewModel : Screen
     {
-        private ObservableCollection<T> CollectionFromList<T>(List<T> a_List)
+        private ObservableCollection<T> CollectionFromList<T>(List<T> list)
         {
             ObservableCollection<T> coll = new ObservableCollection<T>();
-            a_List.ForEach(x => coll.Add(x));
+            list.ForEach(x => coll.Add(x));
             return coll;
         }
         /// <summary>
@@ -29,8 +29,8 @@ namespace VS2ThemeEditor
             if (inSlope != null && exSlope != null)
             {
                 return string.Format("IN{0}EX{1}",
-                    inSlope == 100 ? (object)3 : inSlope >= 50 ? (object)2 : (object)1,
-                    exSlope == 100 ? (object)3 : exSlope >= 50 ? (object)2 : (object)1);
+                    inSlope == 100 ? 3 : inSlope >= 50 ? 2 : 1,
+                    exSlope == 100 ? 3 : exSlope >= 50 ? 2 : 1);
             }
             return null;
         }
@@ -58,23 +58,23 @@ namespace VS2ThemeEditor
         /// "true" or "false" gives 1 or 0, and an integer string gives that integer. A missing
         /// element or any other text gives null.
         /// </summary>
-        private int? GetIntFromBoolIntString(XElement o)
+        private int? GetIntFromBoolIntString(XElement element)
         {
-            string oStr = o?.Value?.ToString();
-            if (bool.TryParse(oStr, out bool outBool))
+            string text = element?.Value;
+            if (bool.TryParse(text, out bool outBool))
                 return outBool ? 1 : 0;
-            if (int.TryParse(oStr, out int outInt))
+            if (int.TryParse(text, out int outInt))
                 return outInt;
             return null;
         }
 
-        private bool? GetBoolFromBoolIntString(XElement o)
+        private bool? GetBoolFromBoolIntString(XElement element)
         {
-            string oStr = o?.Value?.ToString();
-            if (bool.TryParse(oStr, out bool outBool))
+            string text = element?.Value;
+            if (bool.TryParse(text, out bool outBool))
                 return outBool;
-            if (int.TryParse(oStr, out int outInt))
-                return outInt == 1 ? true : false;
+            if (int.TryParse(text, out int outInt))
+                return outInt == 1;
             return null;
         }
     }
