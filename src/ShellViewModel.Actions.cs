@@ -25,7 +25,7 @@ namespace VS2ThemeEditor
         public void EditState(string param)
         {
             CloseAllMenus();
-            StateEditViewModel eventPage = null;
+            StateEditViewModel statePage = null;
 
             // Simulator type 32 gets the extended lung-sound page, with posterior and linked
             // fields. The rewritten key is also what ShowDialog receives below, so the dialog is
@@ -36,172 +36,172 @@ namespace VS2ThemeEditor
 
             switch (param) {
                 case "BP":
-                    eventPage = new StateEditViewModel(CurrentTheme.ActiveWaitingState, new List<string>() { "BPSystolic", "BPDiastolic" });
-                    eventPage.DisplayName = "Blood pressure";
+                    statePage = new StateEditViewModel(CurrentTheme.ActiveWaitingState, new List<string>() { "BPSystolic", "BPDiastolic" });
+                    statePage.DisplayName = "Blood pressure";
                     break;
                 case "RR":
-                    eventPage = new StateEditViewModel(CurrentTheme.ActiveWaitingState, new List<string>() { "RespirationRate" });
-                    eventPage.DisplayName = "Respiration rate";
+                    statePage = new StateEditViewModel(CurrentTheme.ActiveWaitingState, new List<string>() { "RespirationRate" });
+                    statePage.DisplayName = "Respiration rate";
                     break;
                 case "HR":
-                    eventPage = new StateEditViewModel(CurrentTheme.ActiveWaitingState, new List<string>() { "HR" });
-                    eventPage.DisplayName = "Heartrate";
+                    statePage = new StateEditViewModel(CurrentTheme.ActiveWaitingState, new List<string>() { "HR" });
+                    statePage.DisplayName = "Heartrate";
                     break;
                 case "Temp":
-                    eventPage = new StateEditViewModel(CurrentTheme.ActiveWaitingState, new List<string>() { "Temperature", "TPeri","TempLinked"});
-                    eventPage.DisplayName = "Temperature";
+                    statePage = new StateEditViewModel(CurrentTheme.ActiveWaitingState, new List<string>() { "Temperature", "TPeri","TempLinked"});
+                    statePage.DisplayName = "Temperature";
                     break;
                 case "SpO2":
-                    eventPage = new StateEditViewModel(CurrentTheme.ActiveWaitingState, new List<string>() { "SpO2", "Cyanosis" });
-                    eventPage.DisplayName = "SpO2";
+                    statePage = new StateEditViewModel(CurrentTheme.ActiveWaitingState, new List<string>() { "SpO2", "Cyanosis" });
+                    statePage.DisplayName = "SpO2";
                     break;
                 case "etCO2":
-                    eventPage = new StateEditViewModel( CurrentTheme.ActiveWaitingState, new List<string>() { "etCO2", "etCO2Waveform" } );
-                    eventPage.DisplayName = "etCO2";
+                    statePage = new StateEditViewModel( CurrentTheme.ActiveWaitingState, new List<string>() { "etCO2", "etCO2Waveform" } );
+                    statePage.DisplayName = "etCO2";
                     break;
                 case "TransitionTime":
-                    eventPage = new StateEditViewModel(CurrentTheme.ActiveWaitingState, new List<string>() { "TransitionTime" });
-                    eventPage.DisplayName = "Transition time";
+                    statePage = new StateEditViewModel(CurrentTheme.ActiveWaitingState, new List<string>() { "TransitionTime" });
+                    statePage.DisplayName = "Transition time";
                     break;
                 case "Rhythm":
                     // The rhythm page also carries HR, which is the same field as the heart-rate
                     // page.
-                    eventPage = new StateEditViewModel(CurrentTheme.ActiveWaitingState, new List<string>() { "TheECG", "HR" });
-                    eventPage.DisplayName = "Rhythm";
+                    statePage = new StateEditViewModel(CurrentTheme.ActiveWaitingState, new List<string>() { "TheECG", "HR" });
+                    statePage.DisplayName = "Rhythm";
                     break;
                 case "Pacing":
-                    eventPage = new StateEditViewModel(CurrentTheme.ActiveWaitingState, new List<string>() { "PacingResponse", "PacingThreshold" });
-                    eventPage.DisplayName = "Pacing threshold";
+                    statePage = new StateEditViewModel(CurrentTheme.ActiveWaitingState, new List<string>() { "PacingResponse", "PacingThreshold" });
+                    statePage.DisplayName = "Pacing threshold";
                     break;
                 case "HeartSound":
-                    eventPage = new StateEditViewModel(CurrentTheme.ActiveWaitingState, new List<string>() { "HeartSound","HeartSoundVolume" });
-                    eventPage.DisplayName = "Heart Sound";
+                    statePage = new StateEditViewModel(CurrentTheme.ActiveWaitingState, new List<string>() { "HeartSound","HeartSoundVolume" });
+                    statePage.DisplayName = "Heart Sound";
                     break;
                 case "Pulse":
-                    eventPage = new StateEditViewModel(CurrentTheme.ActiveWaitingState, new List<string>() { "OverridePulse", "PulseCentral", "PulsePeripheral" });
-                    eventPage.DisplayName = "Pulse override";
+                    statePage = new StateEditViewModel(CurrentTheme.ActiveWaitingState, new List<string>() { "OverridePulse", "PulseCentral", "PulsePeripheral" });
+                    statePage.DisplayName = "Pulse override";
                     break;
                 case "Korotkoff":
-                    eventPage = new StateEditViewModel(CurrentTheme.ActiveWaitingState, new List<string>() { "KorotkoffGap", "KorotkoffVolume" });
-                    eventPage.DisplayName = "Korotkoff sound";
+                    statePage = new StateEditViewModel(CurrentTheme.ActiveWaitingState, new List<string>() { "KorotkoffGap", "KorotkoffVolume" });
+                    statePage.DisplayName = "Korotkoff sound";
                     break;
                 case "AirwayObstruction":
-                    eventPage = new StateEditViewModel(CurrentTheme.ActiveWaitingState, new List<string>() { "AirwayObstruction" });
+                    statePage = new StateEditViewModel(CurrentTheme.ActiveWaitingState, new List<string>() { "AirwayObstruction" });
                     // Lung inflation takes precedence over the partial-blockage naming.
-                    eventPage.DisplayName = FeatureManager.Instance.HasLungInflation ? "Lung inflation" : FeatureManager.Instance.GetAirwayObstructionConfig().PartialBlockage ? "Airway resistance" : "Airway obstruction";
+                    statePage.DisplayName = FeatureManager.Instance.HasLungInflation ? "Lung inflation" : FeatureManager.Instance.GetAirwayObstructionConfig().PartialBlockage ? "Airway resistance" : "Airway obstruction";
                     break;
                 case "PulmonaryResistance":
-                    eventPage = new StateEditViewModel(CurrentTheme.ActiveWaitingState, new List<string>() { "PulmonaryResistance" });
-                    eventPage.DisplayName = "Pulmonary resistance";
+                    statePage = new StateEditViewModel(CurrentTheme.ActiveWaitingState, new List<string>() { "PulmonaryResistance" });
+                    statePage.DisplayName = "Pulmonary resistance";
                     break;
                 case "LungSound":
-                    eventPage = new StateEditViewModel(CurrentTheme.ActiveWaitingState, new List<string>() { "LeftLungSound", "LeftLungSoundVolume", "RightLungSound", "RightLungSoundVolume" });
-                    eventPage.DisplayName = "Lung sound";
+                    statePage = new StateEditViewModel(CurrentTheme.ActiveWaitingState, new List<string>() { "LeftLungSound", "LeftLungSoundVolume", "RightLungSound", "RightLungSoundVolume" });
+                    statePage.DisplayName = "Lung sound";
                     break;
                 case "LungSoundExtra":
-                    eventPage = new StateEditViewModel(CurrentTheme.ActiveWaitingState, new List<string>() { "LeftLungSound", "LeftLungSoundVolume", "RightLungSound", "RightLungSoundVolume", "LeftLungSoundPosterior", "LeftLungSoundVolumePosterior", "RightLungSoundPosterior", "RightLungSoundVolumePosterior", "LinkedLungSound", "LinkedLungSoundVolume", "SoundsLinked" });
-                    eventPage.DisplayName = "Lung sound";
+                    statePage = new StateEditViewModel(CurrentTheme.ActiveWaitingState, new List<string>() { "LeftLungSound", "LeftLungSoundVolume", "RightLungSound", "RightLungSoundVolume", "LeftLungSoundPosterior", "LeftLungSoundVolumePosterior", "RightLungSoundPosterior", "RightLungSoundVolumePosterior", "LinkedLungSound", "LinkedLungSoundVolume", "SoundsLinked" });
+                    statePage.DisplayName = "Lung sound";
                     break;
                 case "LungSoundPresets":
-                    eventPage = new StateEditViewModel( CurrentTheme.ActiveWaitingState, new List<string>() { "LungSoundLeftAnteriorLower", "LungSoundLeftAnteriorUpper", "LungSoundLeftPosteriorLower", "LungSoundLeftPosteriorUpper", "LungSoundRightAnteriorLower", "LungSoundRightAnteriorUpper", "LungSoundRightPosteriorLower", "LungSoundRightPosteriorUpper", "LungSoundVolumeLeftAnteriorLower", "LungSoundVolumeLeftAnteriorUpper", "LungSoundVolumeLeftPosteriorLower", "LungSoundVolumeLeftPosteriorUpper", "LungSoundVolumeRightAnteriorLower", "LungSoundVolumeRightAnteriorUpper", "LungSoundVolumeRightPosteriorLower", "LungSoundVolumeRightPosteriorUpper", "LungSoundLeftPreset", "LungSoundRightPreset", "LinkedLungSound", "LinkedLungSoundVolume", "SoundsLinked" } );
-                    eventPage.DisplayName = "Lung sound";
+                    statePage = new StateEditViewModel( CurrentTheme.ActiveWaitingState, new List<string>() { "LungSoundLeftAnteriorLower", "LungSoundLeftAnteriorUpper", "LungSoundLeftPosteriorLower", "LungSoundLeftPosteriorUpper", "LungSoundRightAnteriorLower", "LungSoundRightAnteriorUpper", "LungSoundRightPosteriorLower", "LungSoundRightPosteriorUpper", "LungSoundVolumeLeftAnteriorLower", "LungSoundVolumeLeftAnteriorUpper", "LungSoundVolumeLeftPosteriorLower", "LungSoundVolumeLeftPosteriorUpper", "LungSoundVolumeRightAnteriorLower", "LungSoundVolumeRightAnteriorUpper", "LungSoundVolumeRightPosteriorLower", "LungSoundVolumeRightPosteriorUpper", "LungSoundLeftPreset", "LungSoundRightPreset", "LinkedLungSound", "LinkedLungSoundVolume", "SoundsLinked" } );
+                    statePage.DisplayName = "Lung sound";
                     break;
                 case "ChestRise":
-                    eventPage = new StateEditViewModel( CurrentTheme.ActiveWaitingState, new List<string>() { "ChestRise" } );
-                    eventPage.DisplayName = FeatureManager.Instance.HasChestRiseAltName ? "Spontaneous effort" : "Chest rise";
+                    statePage = new StateEditViewModel( CurrentTheme.ActiveWaitingState, new List<string>() { "ChestRise" } );
+                    statePage.DisplayName = FeatureManager.Instance.HasChestRiseAltName ? "Spontaneous effort" : "Chest rise";
                     break;
                 case "DifficultAirway":
-                    eventPage = new StateEditViewModel(CurrentTheme.ActiveWaitingState, new List<string>() { "Laryngospasm", "PharyngealObstruction" });
-                    eventPage.DisplayName = "Difficult Airway";
+                    statePage = new StateEditViewModel(CurrentTheme.ActiveWaitingState, new List<string>() { "Laryngospasm", "PharyngealObstruction" });
+                    statePage.DisplayName = "Difficult Airway";
                     break;
                 case "LungCompliance":
-                    eventPage = new StateEditViewModel(CurrentTheme.ActiveWaitingState, new List<string>() { "LungCompliance" });
-                    eventPage.DisplayName = "Lung compliance";
+                    statePage = new StateEditViewModel(CurrentTheme.ActiveWaitingState, new List<string>() { "LungCompliance" });
+                    statePage.DisplayName = "Lung compliance";
                     break;
                 case "OpeningBreathsCount":
-                    eventPage = new StateEditViewModel(CurrentTheme.ActiveWaitingState, new List<string>() { "OpeningBreathsCount" });
-                    eventPage.DisplayName = "Lung recruitment";
+                    statePage = new StateEditViewModel(CurrentTheme.ActiveWaitingState, new List<string>() { "OpeningBreathsCount" });
+                    statePage.DisplayName = "Lung recruitment";
                     break;
                 case "BreathingPattern":
-                    eventPage = new StateEditViewModel(CurrentTheme.ActiveWaitingState, new List<string>() { "BreathingPattern" });
-                    eventPage.DisplayName = "Breathing pattern";
+                    statePage = new StateEditViewModel(CurrentTheme.ActiveWaitingState, new List<string>() { "BreathingPattern" });
+                    statePage.DisplayName = "Breathing pattern";
                     break;
                 case "SilencePulses":
-                    eventPage = new StateEditViewModel(CurrentTheme.ActiveWaitingState, new List<string>() { "SilencePulses" });
-                    eventPage.DisplayName = "Silence pulses";
+                    statePage = new StateEditViewModel(CurrentTheme.ActiveWaitingState, new List<string>() { "SilencePulses" });
+                    statePage.DisplayName = "Silence pulses";
                     break;
                 case "ExhaleCO2":
-                    eventPage = new StateEditViewModel(CurrentTheme.ActiveWaitingState, new List<string>() { "ExhaleCO2" });
-                    eventPage.DisplayName = "Exhale CO2";
+                    statePage = new StateEditViewModel(CurrentTheme.ActiveWaitingState, new List<string>() { "ExhaleCO2" });
+                    statePage.DisplayName = "Exhale CO2";
                     break;
                 case "BowelSound":
-                    eventPage = new StateEditViewModel(CurrentTheme.ActiveWaitingState, new List<string>() { "BowelSound", "BowelSoundVolume", "BowelSoundUpperLeft", "BowelSoundUpperLeftVolume", "BowelSoundUpperRight", "BowelSoundUpperRightVolume", "BowelSoundLowerLeft", "BowelSoundLowerLeftVolume", "BowelSoundLowerRight", "BowelSoundLowerRightVolume" });
-                    eventPage.DisplayName = "Bowel sound";
+                    statePage = new StateEditViewModel(CurrentTheme.ActiveWaitingState, new List<string>() { "BowelSound", "BowelSoundVolume", "BowelSoundUpperLeft", "BowelSoundUpperLeftVolume", "BowelSoundUpperRight", "BowelSoundUpperRightVolume", "BowelSoundLowerLeft", "BowelSoundLowerLeftVolume", "BowelSoundLowerRight", "BowelSoundLowerRightVolume" });
+                    statePage.DisplayName = "Bowel sound";
                     break;
                 case "MuscleTone":
-                    eventPage = new StateEditViewModel(CurrentTheme.ActiveWaitingState, new List<string>() { "MuscleTone" });
-                    eventPage.DisplayName = "Muscle tone";
+                    statePage = new StateEditViewModel(CurrentTheme.ActiveWaitingState, new List<string>() { "MuscleTone" });
+                    statePage.DisplayName = "Muscle tone";
                     break;
                 case "AllNormal":
-                    eventPage = new StateEditViewModel(CurrentTheme.ActiveWaitingState, new List<string>() { "AllNormal" });
-                    eventPage.DisplayName = "All other values are normal";
+                    statePage = new StateEditViewModel(CurrentTheme.ActiveWaitingState, new List<string>() { "AllNormal" });
+                    statePage.DisplayName = "All other values are normal";
                     break;
                 case "VocalSound":
                     // Only the vocal-sound page gets the list of available vocal sounds to choose
                     // from.
-                    eventPage = new StateEditViewModel(CurrentTheme.ActiveWaitingState, AvailableVocalSounds, new List<string>() { "VocalSound", "VocalSoundVolume", "VocalSoundRepeat" });
-                    eventPage.DisplayName = "Vocal sound";
+                    statePage = new StateEditViewModel(CurrentTheme.ActiveWaitingState, AvailableVocalSounds, new List<string>() { "VocalSound", "VocalSoundVolume", "VocalSoundRepeat" });
+                    statePage.DisplayName = "Vocal sound";
                     break;
                 case "TongueEdema":
-                    eventPage = new StateEditViewModel(CurrentTheme.ActiveWaitingState, new List<string>() { "TongueEdema" });
-                    eventPage.DisplayName = "Tongue edema";
+                    statePage = new StateEditViewModel(CurrentTheme.ActiveWaitingState, new List<string>() { "TongueEdema" });
+                    statePage.DisplayName = "Tongue edema";
                     break;
                 case "StomachDistension":
-                    eventPage = new StateEditViewModel(CurrentTheme.ActiveWaitingState, new List<string>() { "StomachDistension" });
-                    eventPage.DisplayName = "Stomach distension";
+                    statePage = new StateEditViewModel(CurrentTheme.ActiveWaitingState, new List<string>() { "StomachDistension" });
+                    statePage.DisplayName = "Stomach distension";
                     break;
                 case "Seizure":
-                    eventPage = new StateEditViewModel(CurrentTheme.ActiveWaitingState, new List<string>() { "SeizureOn", "SeizureStrength", "SeizureType", "HeadSeizure", "EyeSeizure" });
-                    eventPage.DisplayName = "Seizure";
+                    statePage = new StateEditViewModel(CurrentTheme.ActiveWaitingState, new List<string>() { "SeizureOn", "SeizureStrength", "SeizureType", "HeadSeizure", "EyeSeizure" });
+                    statePage.DisplayName = "Seizure";
                     break;
                 case "Compressor":
-                    eventPage = new StateEditViewModel(CurrentTheme.ActiveWaitingState, new List<string>() { "CompressorOn", "CompressorSetting" });
-                    eventPage.DisplayName = "Compressor";
+                    statePage = new StateEditViewModel(CurrentTheme.ActiveWaitingState, new List<string>() { "CompressorOn", "CompressorSetting" });
+                    statePage.DisplayName = "Compressor";
                     break;
                 case "TongueFallback":
-                    eventPage = new StateEditViewModel(CurrentTheme.ActiveWaitingState, new List<string>() { "TongueFallback" });
-                    eventPage.DisplayName = "Tongue fallback";
+                    statePage = new StateEditViewModel(CurrentTheme.ActiveWaitingState, new List<string>() { "TongueFallback" });
+                    statePage.DisplayName = "Tongue fallback";
                     break;
                 case "CyanosisThreshold":
-                    eventPage = new StateEditViewModel(CurrentTheme.ActiveWaitingState, new List<string>() { "CyanosisThreshold" });
-                    eventPage.DisplayName = "Cyanosis threshold";
+                    statePage = new StateEditViewModel(CurrentTheme.ActiveWaitingState, new List<string>() { "CyanosisThreshold" });
+                    statePage.DisplayName = "Cyanosis threshold";
                     break;
                 case "Pneumothorax":
-                    eventPage = new StateEditViewModel(CurrentTheme.ActiveWaitingState, new List<string>() { "PneumothoraxLeft", "PneumothoraxRight" });
-                    eventPage.DisplayName = "Pneumothorax";
+                    statePage = new StateEditViewModel(CurrentTheme.ActiveWaitingState, new List<string>() { "PneumothoraxLeft", "PneumothoraxRight" });
+                    statePage.DisplayName = "Pneumothorax";
                     break;
                 case "Eyes":
-                    eventPage = new StateEditViewModel(CurrentTheme.ActiveWaitingState, new List<string>() { "EyesEyelidStatus", "EyesPupilSizeLeft", "EyesPupilSizeRight", "EyesBlinkRate", "EyesLightSensitivity" });
-                    eventPage.DisplayName = "Eyes";
+                    statePage = new StateEditViewModel(CurrentTheme.ActiveWaitingState, new List<string>() { "EyesEyelidStatus", "EyesPupilSizeLeft", "EyesPupilSizeRight", "EyesBlinkRate", "EyesLightSensitivity" });
+                    statePage.DisplayName = "Eyes";
                     break;
                 case "CapillaryRefill":
-                    eventPage = new StateEditViewModel(CurrentTheme.ActiveWaitingState, new List<string>() { "CapillaryRefillTimeEnabled", "CapillaryRefillTimeSternum_Seconds", "CapillaryRefillTimeLeftHand_Seconds" });
-                    eventPage.DisplayName = "Capillary Refill";
+                    statePage = new StateEditViewModel(CurrentTheme.ActiveWaitingState, new List<string>() { "CapillaryRefillTimeEnabled", "CapillaryRefillTimeSternum_Seconds", "CapillaryRefillTimeLeftHand_Seconds" });
+                    statePage.DisplayName = "Capillary Refill";
                     break;
                 case "Fontanelle":
-                    eventPage = new StateEditViewModel(CurrentTheme.ActiveWaitingState, new List<string>() { "Fontanelle" });
-                    eventPage.DisplayName = "Fontanelle";
+                    statePage = new StateEditViewModel(CurrentTheme.ActiveWaitingState, new List<string>() { "Fontanelle" });
+                    statePage.DisplayName = "Fontanelle";
                     break;
                 case "EnlargedLiver":
-                    eventPage = new StateEditViewModel(CurrentTheme.ActiveWaitingState, new List<string>() { "EnlargedLiver" });
-                    eventPage.DisplayName = "Enlarged liver";
+                    statePage = new StateEditViewModel(CurrentTheme.ActiveWaitingState, new List<string>() { "EnlargedLiver" });
+                    statePage.DisplayName = "Enlarged liver";
                     break;
             }
-            // An unrecognized key leaves eventPage null, and no dialog opens.
-            if (eventPage != null) {
+            // An unrecognized key leaves statePage null, and no dialog opens.
+            if (statePage != null) {
                 var wm = new CustomWindowManager();
                 // The key, possibly rewritten above, is passed as the dialog context.
-                wm.ShowDialog(eventPage, param);
+                wm.ShowDialog(statePage, param);
             }
         }
 
@@ -415,8 +415,8 @@ namespace VS2ThemeEditor
         /// so the source stream's position does not matter. BitConverter writes in machine byte
         /// order, which matches the little-endian WAV layout on x86/x64.
         /// </summary>
-        System.IO.MemoryStream AddWaveHeaderToRawStream(MemoryStream _stream){
-            var data = _stream.ToArray().ToList();
+        System.IO.MemoryStream AddWaveHeaderToRawStream(MemoryStream stream){
+            var data = stream.ToArray().ToList();
             var dlen = new List<byte>();
             dlen.AddRange(UTF8Encoding.UTF8.GetBytes("data"));
             dlen.AddRange(BitConverter.GetBytes(data.Count));
@@ -445,12 +445,12 @@ namespace VS2ThemeEditor
         }
 
         /// <summary>
-        /// o1 is the list item and o2 is the element that raised the action. Nothing happens unless
-        /// o2 is a FrameworkElement with a ListBox ancestor.
+        /// item is the list item and sender is the element that raised the action. Nothing happens
+        /// unless sender is a FrameworkElement with a ListBox ancestor.
         /// </summary>
-        public void DuplicateItemInList(object o1, object o2)
+        public void DuplicateItemInList(object item, object sender)
         {
-            FrameworkElement elem = o2 as FrameworkElement;
+            FrameworkElement elem = sender as FrameworkElement;
             if (elem == null) return;
 
             var currentObject = VisualTreeHelper.GetParent(elem);
@@ -467,7 +467,7 @@ namespace VS2ThemeEditor
                 // ItemsSource is used dynamically. It must expose Add, and its items must have a
                 // settable Name.
                 dynamic source = listBox.ItemsSource;
-                dynamic copy = Extensions.Clone(o1 as object);
+                dynamic copy = Extensions.Clone(item);
                 // The copy is renamed against the names already in the source, then added and
                 // selected.
                 copy.Name = IncreaseCountOnName(source, copy.Name);
@@ -476,9 +476,9 @@ namespace VS2ThemeEditor
             }
         }
 
-        public void DeleteItemFromList(object o1, object o2)
+        public void DeleteItemFromList(object item, object sender)
         {
-            FrameworkElement elem = o2 as FrameworkElement;
+            FrameworkElement elem = sender as FrameworkElement;
             if (elem == null) return;
 
             var currentObject = VisualTreeHelper.GetParent(elem);
@@ -491,7 +491,7 @@ namespace VS2ThemeEditor
             {
                 // The item is selected before deletion is queued.
                 var listBox = currentObject as ListBox;
-                listBox.SelectedItem = o1;
+                listBox.SelectedItem = item;
             }
 
             // Deletion is queued at ApplicationIdle, so it runs only after higher-priority
@@ -499,13 +499,7 @@ namespace VS2ThemeEditor
             // found, currentObject is passed on as null.
             Dispatcher.CurrentDispatcher.BeginInvoke(DispatcherPriority.ApplicationIdle, new System.Action(() =>
                 {
-                    // TryDelete is bound at run time through dynamic. A missing or mismatched
-                    // overload throws inside the dispatcher callback, not here.
-                    dynamic ctx = this;
-
-                    dynamic item = o1;
-
-                    ctx.TryDelete(item, currentObject);
+                    TryDelete(item, currentObject);
                 }));
         }
     }
