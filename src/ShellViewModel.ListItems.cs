@@ -91,7 +91,7 @@ namespace VS2ThemeEditor
                     // text inside the parentheses is skipped.
                     if (endBraceIndex > 0 && endBraceIndex > braceIndex)
                     {
-                        string number = ((string)item.Name.Substring(braceIndex + 1, endBraceIndex - braceIndex - 1));
+                        string number = item.Name.Substring(braceIndex + 1, endBraceIndex - braceIndex - 1);
                         if (int.TryParse(number, out int count))
                             highestCount = Math.Max(highestCount, count);
                     }

@@ -317,8 +317,7 @@ namespace VS2ThemeEditor
                 {
                     // A state without an ECG starts as plain Sinus with no extrasystole,
                     // artifacts, block ratio or PEA.
-                    ECG tmpECG = new ECG() { ACArtifacts = false, AVBlockRatio = 0, Extrasystole = 0, ExtrasystoleFrequency = 0, MuscularArtifacts = false, Rhythm = "Sinus" , VFAmplitude = 0, PEA = false };
-                    CurrentState.TheECG = tmpECG;
+                    CurrentState.TheECG = new ECG() { ACArtifacts = false, AVBlockRatio = 0, Extrasystole = 0, ExtrasystoleFrequency = 0, MuscularArtifacts = false, Rhythm = "Sinus" , VFAmplitude = 0, PEA = false };
                     CurrentState.HR = FeatureManager.Instance.GetConfigForRhythm("Sinus").RateMin;
                 }
                 // RhythmChanged replaces HR with the rhythm's default rate, stored amplitude, or
@@ -651,22 +650,21 @@ namespace VS2ThemeEditor
                 object tempValue = null;
                 if (dProp != null)
                 {
-                    var destinationProperty = Dest.GetType().GetProperty(sProp.Name);
                     // Enums are copied via their int value. The source value must be a non-null
                     // int or int-based enum, or the unboxing throws.
                     if (dProp.PropertyType.BaseType == typeof(Enum))
                     {
                         //Get the Value of the property in a variable Tempvalue
                         tempValue = (int)sProp.GetValue(Src, null);
-                        if (destinationProperty.CanWrite)
-                            destinationProperty.SetValue(Dest, tempValue, null);
+                        if (dProp.CanWrite)
+                            dProp.SetValue(Dest, tempValue, null);
                     }
                     else if (dProp.PropertyType == sProp.PropertyType)
                     {
                         //Get the Value of the property in a variable Tempvalue
                         tempValue = sProp.GetValue(Src, null);
-                        if(destinationProperty.CanWrite)
-                            destinationProperty.SetValue(Dest, tempValue, null);
+                        if(dProp.CanWrite)
+                            dProp.SetValue(Dest, tempValue, null);
                     }
                     //Else If the two Property Types are not the same
                     //But the property type is different and they are class types (nested class as property)
@@ -681,8 +679,8 @@ namespace VS2ThemeEditor
                         //Recursion back into the CopyProperties method as we are required to traverse thorugh the properties again
                         CopyProperties(tempValue, destinationSubProperty);
                         //Set the value of the sub-object
-                        if (destinationProperty.CanWrite)
-                            destinationProperty.SetValue(Dest, destinationSubProperty, null);
+                        if (dProp.CanWrite)
+                            dProp.SetValue(Dest, destinationSubProperty, null);
 
                     }
                 }
