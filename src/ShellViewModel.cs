@@ -229,27 +229,27 @@ namespace VS2ThemeEditor
 
             file = new ZipFile(memoryStream);
 
-            Theme t = null;
-            // When several entries end in .xml, the last one read wins. With none, t stays null,
+            Theme theme = null;
+            // When several entries end in .xml, the last one read wins. With none, theme stays null,
             // the sound loop throws, and BackgroundWorker passes that exception to ThemeLoaded as
             // e.Error.
             foreach (ZipEntry entry in file)
             {
-                Stream s = file.GetInputStream(entry);
+                Stream entryStream = file.GetInputStream(entry);
 
                 if (entry.Name.EndsWith(".xml"))
                 {
-                    ThemeFile f = new ThemeFile();
-                    f.Name = entry.Name;
-                    f.Document = XDocument.Load(s);
-                    t = ReadThemeFromDocument(f.Document);
+                    ThemeFile themeFile = new ThemeFile();
+                    themeFile.Name = entry.Name;
+                    themeFile.Document = XDocument.Load(entryStream);
+                    theme = ReadThemeFromDocument(themeFile.Document);
                 }
             }
 
             // Each sound's Stream must already exist. Entry data is written from position 0 and
             // the stream is rewound for later use. A sound with no matching entry keeps its stream
             // unchanged.
-            foreach(Sound s in t.Sounds) {
+            foreach(Sound s in theme.Sounds) {
                 var entry = file.GetEntry(s.FileName);
                 if (entry != null) {
                     var stream = file.GetInputStream(entry);
@@ -259,7 +259,7 @@ namespace VS2ThemeEditor
                 }
             }
 
-            e.Result = t;
+            e.Result = theme;
 
             if(file != null) {
                 // Making the zip the stream owner means Close also disposes the in-memory copy.
@@ -330,52 +330,52 @@ namespace VS2ThemeEditor
 
         void SaveThemeToDisk (object sender, DoWorkEventArgs e) {
             dynamic data = (e.Argument as ExpandoObject);
-            Stream f = data.Stream;
+            Stream stream = data.Stream;
             string name = data.FileName;
-            Theme t = data.Theme;
+            Theme theme = data.Theme;
 
-            // IsStreamOwner is false so Finish leaves f open; ThemeSaved closes it on the UI
+            // IsStreamOwner is false so Finish leaves stream open; ThemeSaved closes it on the UI
             // thread.
-            ZipOutputStream file = new ZipOutputStream(f);
-            file.SetLevel(9);
+            ZipOutputStream zip = new ZipOutputStream(stream);
+            zip.SetLevel(9);
 
             // With Zip64 off the archive uses the classic zip format, so each entry must stay
             // under 4 GB.
-            file.UseZip64 = ICSharpCode.SharpZipLib.Zip.UseZip64.Off;
-            file.IsStreamOwner = false;
+            zip.UseZip64 = ICSharpCode.SharpZipLib.Zip.UseZip64.Off;
+            zip.IsStreamOwner = false;
 
             var docStream = new MemoryStream();
             var entry = new ZipEntry(ZipEntry.CleanName(name));
             entry.DateTime = DateTime.Now;
             // The XML is written to memory first so its Size is known before PutNextEntry, and it
             // is rewound before copying.
-            ConstructXML(t).Save(docStream);
+            ConstructXML(theme).Save(docStream);
             entry.Size = docStream.Length;
-            file.PutNextEntry(entry);
+            zip.PutNextEntry(entry);
             docStream.Position = 0;
-            docStream.CopyTo(file);
+            docStream.CopyTo(zip);
             docStream.Close();
 
             // add sounds
-            foreach(Sound s in t.Sounds) {
+            foreach(Sound s in theme.Sounds) {
                 // CleanName turns backslashes into '/' and strips drive roots. Loading looks
                 // entries up by s.FileName, so names must survive cleaning unchanged to be found
                 // again.
                 ZipEntry soundEntry = new ZipEntry(ZipEntry.CleanName(s.FileName));
                 soundEntry.DateTime = DateTime.Now;
                 soundEntry.Size = s.Stream.Length;
-                file.PutNextEntry(soundEntry);
+                zip.PutNextEntry(soundEntry);
                 // The stream is rewound before copying and again after, so playback or another
                 // save starts at the beginning.
                 s.Stream.Position = 0;
-                s.Stream.CopyTo(file);
+                s.Stream.CopyTo(zip);
                 s.Stream.Position = 0;
             }
 
             // Finish writes the central directory without closing the underlying stream.
-            file.Finish();
+            zip.Finish();
 
-            e.Result = f;
+            e.Result = stream;
         }
 
         void ThemeSaved (object sender, RunWorkerCompletedEventArgs e) {
